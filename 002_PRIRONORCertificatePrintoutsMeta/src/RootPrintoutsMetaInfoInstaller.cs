@@ -3,7 +3,7 @@ using Castle.MicroKernel.Registration;
 using Castle.MicroKernel.SubSystems.Configuration;
 using Castle.Windsor;
 using PRIRONOR.CastleWindsor.Extensions;
-using PRIRONOR.Certificates.Windsor;
+using PRIRONOR.Certificates.Metadata.Windsor;
 using PRIRONOR.CertificatePrintouts.MetaInfo.Manifest;
 
 namespace PRIRONOR.CertificatePrintouts.MetaInfo.Windsor

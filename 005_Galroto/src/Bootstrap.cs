@@ -52,6 +52,7 @@ namespace Galroto
                 Castle.MicroKernel.Registration.Component.For<Serilog.ILogger>().Instance(Serilog.Log.Logger)
                 );
             PRIRONOR.Certificates.Metadata.Windsor.ContainerInstallExtender.RegisterCertificatesMetadata(_container);
+            PRIRONOR.CertificatePrintouts.MetaInfo.Windsor.InstallationExtender.InstallPrintoutsMetaData(_container);
         }
 
         /// <summary>
@@ -87,7 +88,7 @@ namespace Galroto
         }
 
         /// <summary>
-        /// File settings source: the XML extender is given the settings path, Ticks encryption mode
+        /// File settings source: the XML extender is given the settings path, AutoDetect encryption mode
         /// and a one-hour time span.
         /// </summary>
         public void InstallXmlContext(AppArguments args)
@@ -95,7 +96,7 @@ namespace Galroto
             var container = PRIRONOR.CertificatePrintouts.XmlSettings.CastleWindsorInstallExtender
                 .EnableXmlSettingsPrintoutContext(_container,
                     args.TechnicianSettingsPath,
-                    PRIRONOR.CertificatePrintouts.XmlSettings.EncryptionMode.Ticks, TimeSpan.FromHours(1));
+                    PRIRONOR.CertificatePrintouts.XmlSettings.EncryptionMode.AutoDetect, TimeSpan.FromHours(1));
             container.Register(
                 Castle.MicroKernel.Registration.Component.For<IContractPrintoutUserIdentity>()
                     .Instance(args.Preview ? (IContractPrintoutUserIdentity)new PRIRONOR.CertificatePrintouts.XmlSettings.PreviewTechnicianIdentity(args.TechnicianId) : new  BaseContractUserIdentity(args.TechnicianId)),
@@ -116,7 +117,7 @@ namespace Galroto
             var container = PRIRONOR.CertificatePrintouts.XmlSettings.CastleWindsorInstallExtender
                 .EnableXmlSettingsPrintoutContext(_container,
                     args.TechnicianSettingsPath,
-                    PRIRONOR.CertificatePrintouts.XmlSettings.EncryptionMode.Ticks, TimeSpan.FromHours(1));
+                    PRIRONOR.CertificatePrintouts.XmlSettings.EncryptionMode.AutoDetect, TimeSpan.FromHours(1));
             container.Register(
                 Castle.MicroKernel.Registration.Component.For<IContractPrintoutUserIdentity>()
                     .Instance(args.Preview ? (IContractPrintoutUserIdentity)new PRIRONOR.CertificatePrintouts.XmlSettings.PreviewTechnicianIdentity(args.TechnicianId) : new  BaseContractUserIdentity(args.TechnicianId)),

@@ -631,6 +631,96 @@ namespace Galroto.Logging
 
         #endregion Warn
 
+        #region Trace
+
+        /// <summary>
+        /// Determines if logging is enabled at the 
+        /// <see cref="Trace(string)">Trace</see> level, which is Serilog's Verbose level.
+        /// </summary>
+        public bool IsTraceEnabled => Log.IsEnabled(Serilog.Events.LogEventLevel.Verbose);
+
+        /// <summary>
+        /// Logs the specified message at the 
+        /// <see cref="Trace(string)">Trace</see> level.
+        /// </summary>
+        /// <param name="message">The message to log.</param>
+        public void Trace(string message)
+        {
+            Log.Verbose(message);
+        }
+
+        /// <summary>
+        /// Logs the specified message at the 
+        /// <see cref="Trace(string)">Trace</see> level.
+        /// </summary>
+        /// <param name="messageFactory">The message factory to log.</param>
+        public void Trace(Func<string> messageFactory)
+        {
+            if (messageFactory == null) return;
+            Log.Verbose(messageFactory());
+        }
+
+        /// <summary>
+        /// Logs the specified message and exception
+        /// at the <see cref="Trace(string)">Trace</see> level.
+        /// </summary>
+        /// <param name="message">The message to log.</param>
+        /// <param name="exception">The exception to log.</param>
+        public void Trace(string message, Exception exception)
+        {
+            Log.Verbose(exception, message);
+        }
+
+        /// <summary>
+        /// Logs a formatted message string with the <see cref="Trace(string)">Trace</see> 
+        /// level, in the current culture.
+        /// </summary>
+        /// <param name="format">A composite format string.</param>
+        /// <param name="args">An array of objects to write using format.</param>
+        public void TraceFormat(string format, params object[] args)
+        {
+            TraceFormat(null, CultureInfo.CurrentCulture, format, args);
+        }
+
+        /// <summary>
+        /// Logs a formatted message string with the <see cref="Trace(string)">Trace</see> 
+        /// level, in the current culture.
+        /// </summary>
+        /// <param name="exception">An exception to be logged</param>
+        /// <param name="format">A composite format string.</param>
+        /// <param name="args">An array of objects to write using format.</param>
+        public void TraceFormat(Exception exception, string format, params object[] args)
+        {
+            TraceFormat(exception, CultureInfo.CurrentCulture, format, args);
+        }
+
+        /// <summary>
+        /// Logs a formatted message string with the <see cref="Trace(string)">Trace</see> 
+        /// level.
+        /// </summary>
+        /// <param name="formatProvider">An <see cref="IFormatProvider" /> that supplies culture-specific formatting information.</param>
+        /// <param name="format">A composite format string.</param>
+        /// <param name="args">An array of objects to write using format.</param>
+        public void TraceFormat(IFormatProvider formatProvider, string format, params object[] args)
+        {
+            TraceFormat(null, formatProvider, format, args);
+        }
+
+        /// <summary>
+        /// Logs a formatted message string with the <see cref="Trace(string)">Trace</see> 
+        /// level.
+        /// </summary>
+        /// <param name="exception">An exception to be logged</param>
+        /// <param name="formatProvider">An <see cref="IFormatProvider" /> that supplies culture-specific formatting information.</param>
+        /// <param name="format">A composite format string.</param>
+        /// <param name="args">An array of objects to write using format.</param>
+        public void TraceFormat(Exception exception, IFormatProvider formatProvider, string format, params object[] args)
+        {
+            Log.Verbose(exception, string.Format(formatProvider, format, args));
+        }
+
+        #endregion Trace
+
         #endregion ILogger Members
     }
 }
