@@ -226,6 +226,7 @@ namespace PRIRONOR.CertificatePrintouts
                     $"Certificate type: {_request.CertificateType}",
                     $"Language: {_request.Language}",
                     $"Culture: {_request.CultureName}",
+                    $"Technician: {userIdentity.UserId}",
                 };
                 if (userIdentity.IsPreview)
                 {
