@@ -83,6 +83,22 @@ namespace Galroto.Tests
             }
         }
 
+        [Theory]
+        [InlineData("Silent", "[FTL]", "[INF]")]
+        [InlineData("Normal", "[INF]", "[DBG]")]
+        [InlineData("Verbose", "[DBG]", "[VRB]")]
+        public void LogLevelSetsWhichLinesShow(string level, string shown, string hidden)
+        {
+            var folder = TempFolder();
+            var failing = Path.Combine(folder, "input.xml");
+            File.WriteAllText(failing, "not xml");
+
+            var result = Run(FileJob(Path.Combine(folder, "out.pdf"), "--log", level, "-i", failing, "-t", "ACC", "-l", "English", "--techId", "T1001"));
+
+            Assert.Contains(shown, result.Out + result.Error);
+            Assert.DoesNotContain(hidden, result.Out + result.Error);
+        }
+
         [Fact]
         public void LogoWithTheVersionIsPrintedUnlessNoLogo()
         {

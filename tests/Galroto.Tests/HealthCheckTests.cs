@@ -37,6 +37,11 @@ namespace Galroto.Tests
             var failed = Run(FileJob("out.pdf", "--dryRun", "", "--techSettingsSource", "Db", "--dsm2connstr", closed));
             Assert.Equal(1, failed.Code);
             Assert.StartsWith("Unable to connect to database.", failed.Out);
+
+            using var withoutTables = new SqlServerStandIn.TdsServer(0);
+            var failedQuery = Run(FileJob("out.pdf", "--dryRun", "", "--techSettingsSource", "Db", "--dsm2connstr", Dsm2Database.ConnectionStringFor(withoutTables.Port)));
+            Assert.Equal(1, failedQuery.Code);
+            Assert.Contains("no such table: CalibrationAndMeasurementCapability", failedQuery.Out);
         }
     }
 }
