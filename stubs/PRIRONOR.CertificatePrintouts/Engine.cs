@@ -18,6 +18,7 @@ using Castle.Windsor;
 using Castle.Windsor.Installer;
 using MT.Certificates.Contracts.Common;
 using PRIRONOR.Certificates.Metadata;
+using PRIRONOR.Certificates.Metadata.Extensions;
 using PRIRONOR.CertificatePrintouts.Common.Facade;
 using PRIRONOR.CertificatePrintouts.Exceptions;
 using PRIRONOR.CertificatePrintouts.MetaInfo;
@@ -142,11 +143,7 @@ namespace PRIRONOR.CertificatePrintouts
 
         private Task<ICertPrintoutProcess> Create(PrintoutPackageId packageId, CreateCertPrintoutProcessRequest request)
         {
-            CertificateMetadata metadata;
-            using (var stream = File.OpenRead(request.DataPath))
-            {
-                metadata = _metadataReader.ReadCertificateMetadata(stream, true);
-            }
+            var metadata = _metadataReader.ReadCertificateMetadata(request.DataPath, true);
 
             if (string.IsNullOrEmpty(metadata.ModelVersion))
             {
