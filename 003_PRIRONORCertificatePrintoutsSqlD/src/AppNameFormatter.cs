@@ -4,7 +4,7 @@ using System.Reflection;
 namespace PRIRONOR.CertificatePrintouts.SqlDatabase
 {
 	/// <summary>
-	/// Defines a helper which is responsible for a formatting application name based on calling assembly.
+	/// Defines a helper which is responsible for a formatting application name based on the entry assembly.
 	/// </summary>
 	public static class AppNameFormatter
 	{
@@ -45,12 +45,12 @@ namespace PRIRONOR.CertificatePrintouts.SqlDatabase
 
 		private static string GetAppName()
 		{
-			var callingAssembly = Assembly.GetCallingAssembly().GetName();
-			var version = callingAssembly.Version;
+			var entryAssembly = Assembly.GetEntryAssembly().GetName();
+			var version = entryAssembly.Version;
 
 			// Example: an assembly named App at version 2.5.1 gives "App 2.5.1, (c)" followed by
 			// the current year and the fixed suffix.
-			return $"{callingAssembly.Name} {version.Major}.{version.Minor}.{version.Build}, (c) {DateTime.Today.Year} PelnoTro";
+			return $"{entryAssembly.Name} {version.Major}.{version.Minor}.{version.Build}, (c) {DateTime.Today.Year} PelnoTro";
 		}
 
 		private static readonly object SyncLock = new object();

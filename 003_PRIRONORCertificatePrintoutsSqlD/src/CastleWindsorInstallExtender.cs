@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Castle.MicroKernel.Registration;
 using Castle.Windsor;
 using Castle.Windsor.Installer;
@@ -14,7 +14,7 @@ namespace PRIRONOR.CertificatePrintouts.SqlDatabase
 	/// </summary>
 	public static class CastleWindsorInstallExtender
 	{
-		private static readonly HashSet<int> ContainerHashes = new HashSet<int>();
+		private static readonly ConditionalWeakTable<IWindsorContainer, object> Containers = new ConditionalWeakTable<IWindsorContainer, object>();
 
 		/// <summary>
 		/// Includes SQL Database context in the current container.
@@ -44,9 +44,9 @@ namespace PRIRONOR.CertificatePrintouts.SqlDatabase
 				throw new ArgumentNullException(nameof(container));
 			}
 
-			// Registration is skipped for a container whose hash code was seen before, so calling
-			// this twice does not register the providers a second time.
-			if (ContainerHashes.Contains(container.GetHashCode()))
+			// Registration is skipped for a container seen before, so calling this twice does not
+			// register the providers a second time.
+			if (Containers.TryGetValue(container, out _))
 			{
 				return container;
 			}
@@ -81,7 +81,7 @@ namespace PRIRONOR.CertificatePrintouts.SqlDatabase
 				);
 
 			// Added only after registration succeeded, so a failed Register call can be retried.
-			ContainerHashes.Add(container.GetHashCode());
+			Containers.AddOrUpdate(container, null);
 
 			return container;
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Galroto.AdditionalDependencies.Db;
 using Galroto.AdditionalDependencies.Db.Cmc;
 using Galroto.Arguments;
@@ -74,6 +75,7 @@ namespace Galroto.Tests
             Assert.Equal("bruno.brandt@example.com", settings.GetSettingValue<string>("UserDetails", "Email", technician));
             Assert.Equal("Calibration certificate (DSM2)", settings.GetSettingValue<string>("ACC Settings", "ReportTitle", technician));
             Assert.Equal(3, settings.GetSettingValue<int>("ACC Settings", "CoverageFactor", technician));
+            Assert.StartsWith(Assembly.GetEntryAssembly().GetName().Name + " ", settings.GetSettingValue<string>("Application", "ExecutingApplicationName", technician));
             Assert.Null(settings.GetSettingValue<string>("X-Ray Settings", "ReportTitle", technician));
             Assert.Null(settings.GetSettingValue<string>("UserDetails", "LastName", new BaseContractUserIdentity("T9999")));
             Assert.Throws<NotImplementedException>(() => settings.GetSettingValue<string>("Sound Settings", "Volume", technician));

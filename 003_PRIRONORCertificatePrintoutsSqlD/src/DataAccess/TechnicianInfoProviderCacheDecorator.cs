@@ -57,8 +57,8 @@ namespace PRIRONOR.CertificatePrintouts.SqlDatabase.DataAccess
 				Logger.Debug($"{nameof(TechnicianInfoProviderCacheDecorator)} :: Trying to find a cached user {userId}");
 			}
 
-			TechnicianDto cachedValue = null;
-			if (!_cache.Contains(userId))
+			TechnicianDto cachedValue = _cache.Get(userId) as TechnicianDto;
+			if (cachedValue == null)
 			{
 				if (Logger.IsDebugEnabled)
 				{
@@ -68,7 +68,8 @@ namespace PRIRONOR.CertificatePrintouts.SqlDatabase.DataAccess
 				lock (_lockObj)
 				{
 					// check again - perhaps, another thread add handler to cache
-					if (!_cache.Contains(userId))
+					cachedValue = _cache.Get(userId) as TechnicianDto;
+					if (cachedValue == null)
 					{
 						if(Logger.IsDebugEnabled)
 						{
@@ -88,9 +89,6 @@ namespace PRIRONOR.CertificatePrintouts.SqlDatabase.DataAccess
 				}
 			}
 
-			// The entry can expire between the Contains check and this read, in which case null is
-			// returned even for an existing user.
-			cachedValue = _cache[userId] as TechnicianDto;
 			if(Logger.IsDebugEnabled)
 			{
 				Logger.Debug($"{nameof(TechnicianInfoProviderCacheDecorator)} :: user {userId} found");
