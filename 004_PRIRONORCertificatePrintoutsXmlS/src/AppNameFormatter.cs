@@ -42,9 +42,9 @@ namespace PRIRONOR.CertificatePrintouts.XmlSettings
 
         private static string GetAppName()
         {
-            // GetCallingAssembly is the assembly calling GetAppName, so the name and version come
-            // from the assembly holding this class.
-            var assembly = Assembly.GetCallingAssembly().GetName();
+            // The entry assembly is the executing application, so the name and version are the
+            // client program's, not this library's.
+            var assembly = Assembly.GetEntryAssembly().GetName();
             var version = assembly.Version;
 
             return $"{assembly.Name} {version.Major}.{version.Minor}.{version.Build}, (c) {DateTime.Today.Year} Synerex-Alnolor";

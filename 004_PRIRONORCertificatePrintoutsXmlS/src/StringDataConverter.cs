@@ -23,7 +23,7 @@ namespace PRIRONOR.CertificatePrintouts.XmlSettings
             { typeof(ulong), s => ulong.Parse(s, CultureInfo.CurrentCulture)},
             { typeof(bool), s => ParseBool(s)},
 
-            { typeof(bool?), s => !string.IsNullOrEmpty(s) ? (bool?)bool.Parse(s) : null},
+            { typeof(bool?), s => !string.IsNullOrEmpty(s) ? (bool?)ParseBool(s) : null},
             { typeof(short?), s => !string.IsNullOrEmpty(s) ? (short?)short.Parse(s, CultureInfo.CurrentCulture) : null},
             { typeof(int?), s => !string.IsNullOrEmpty(s) ? (int?)int.Parse(s, CultureInfo.CurrentCulture) : null},
             { typeof(long?), s => !string.IsNullOrEmpty(s) ? (long?)long.Parse(s, CultureInfo.CurrentCulture) : null},

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using Galroto.Arguments;
+using PRIRONOR.CertificatePrintouts.Common.Facade;
 using Xunit;
 using static Galroto.Tests.Galroto;
 
@@ -101,6 +103,17 @@ namespace Galroto.Tests
 
             Assert.Equal(0, Run(FileJob(output, "--settingsPath", settings)).Code);
             Assert.Contains("Setting UserDetails/LastName = Keller", Pdf(output));
+        }
+
+        [Fact]
+        public void XmlSettingReadsOneAsTrueAlsoForANullableBool()
+        {
+            var settingsPath = WriteFile(TempFolder(), "settings.xml",
+                "<DRM><ApplicationSettings><Application><View Name=\"ACC Settings\"><PrintLogo>1</PrintLogo></View></Application></ApplicationSettings></DRM>");
+            using var bootstrap = new Bootstrap();
+            bootstrap.InstallXmlContext(new AppArguments { TechnicianSettingsPath = settingsPath, TechnicianId = "T1001" });
+
+            Assert.True(bootstrap.Resolve<IContractPrintoutSettingsProvider>().GetSettingValue<bool?>("ACC Settings", "PrintLogo", bootstrap.Resolve<IContractPrintoutUserIdentity>()));
         }
 
         [Theory]

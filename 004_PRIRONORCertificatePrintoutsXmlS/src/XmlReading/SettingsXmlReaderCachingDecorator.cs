@@ -39,12 +39,15 @@ namespace PRIRONOR.CertificatePrintouts.XmlSettings.XmlReading
 
             Log.Debug("Reading technician settings for {technicianId}", technicianId);
 
-            // Double-checked so concurrent misses for a technician load the document once.
-            if (!_cache.Contains(technicianId))
+            // Double-checked so concurrent misses for a technician load the document once; the
+            // entry is read once per check, so one that expires meanwhile counts as a miss.
+            var doc = (XDocument)_cache.Get(technicianId);
+            if (doc == null)
             {
                 lock (_lockObj)
                 {
-                    if (!_cache.Contains(technicianId))
+                    doc = (XDocument)_cache.Get(technicianId);
+                    if (doc == null)
                     {
                         Log.Debug("Technician settings for {technicianId} NOT found in cache. Loading.", technicianId);
 
@@ -61,9 +64,6 @@ namespace PRIRONOR.CertificatePrintouts.XmlSettings.XmlReading
                 }
             }
 
-            // The entry can expire between the Contains check and Get, in which case null is
-            // returned.
-            var doc = (XDocument)_cache.Get(technicianId);
             Log.Debug("Technician settings for {technicianId} found in cache.", technicianId);
             return doc;
         }
