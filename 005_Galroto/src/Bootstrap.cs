@@ -44,12 +44,12 @@ namespace Galroto
                     Castle.Windsor.Installer.FromAssembly.Containing<ICertPrintoutProcess>(),
                     Castle.Windsor.Installer.FromAssembly.This());
 
-            // Serilog.ILogger is bound to the logger that exists at this moment. SetLogging later
-            // replaces Log.Logger, and this instance does not follow that change.
+            // Serilog.ILogger is taken from Log.Logger when first resolved, so components get the
+            // logger that SetLogging configured later, not the default one that exists now.
             _container.Register(
                 Castle.MicroKernel.Registration.Component.For<Castle.Core.Logging.ILogger>().ImplementedBy<SerilogImp>(),
                 Castle.MicroKernel.Registration.Component.For<Castle.Core.Logging.ILoggerFactory>().ImplementedBy<SerilogFactory>(),
-                Castle.MicroKernel.Registration.Component.For<Serilog.ILogger>().Instance(Serilog.Log.Logger)
+                Castle.MicroKernel.Registration.Component.For<Serilog.ILogger>().UsingFactoryMethod(() => Serilog.Log.Logger)
                 );
             PRIRONOR.Certificates.Metadata.Windsor.ContainerInstallExtender.RegisterCertificatesMetadata(_container);
             PRIRONOR.CertificatePrintouts.MetaInfo.Windsor.InstallationExtender.InstallPrintoutsMetaData(_container);
