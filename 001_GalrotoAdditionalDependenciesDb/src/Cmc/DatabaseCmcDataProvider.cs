@@ -48,9 +48,9 @@ namespace Galroto.AdditionalDependencies.Db.Cmc
 
         /// <summary>
         /// First branch reaches providers through territories assigned to the customer, second
-        /// through the customer's business group. UNION ALL keeps duplicates across branches, so a
-        /// provider found both ways yields its CMCs twice; DISTINCT only removes repeats within
-        /// each branch. Deleted is selected, not filtered, so deleted records are returned too.
+        /// through the customer's business group. UNION drops duplicates across branches, so a
+        /// provider found both ways yields its CMCs once. Deleted is selected, not filtered, so
+        /// deleted records are returned too.
         /// </summary>
         private const string CustomerLocationQuery = @"SELECT DISTINCT 
 								cmc.Deleted,
@@ -78,7 +78,7 @@ namespace Galroto.AdditionalDependencies.Db.Cmc
 								INNER JOIN CustomerTerritory ct on t.TerritoryID = ct.TerritoryID
 								INNER JOIN Customer c on ct.CustomerID = c.CustomerID
 							WHERE c.CustomerLocationNumber = @LocationNumber
-                            UNION ALL 
+                            UNION 
                             SELECT DISTINCT 
 								cmc.Deleted,
 								cmc.InterpolationUnitOfMeasure1,
