@@ -3,98 +3,97 @@ namespace Galroto.Arguments
     public static class ArgumentsHelper
     {
         /// <summary>
-        /// Copies every value that target has set onto src, so target wins. The names are the
-        /// reverse of what they suggest: src is the object that gets changed.
+        /// Copies every value that source has set onto target, so source wins.
         /// </summary>
-        public static void Merge(AppArguments src, AppArguments target)
+        public static void Merge(AppArguments target, AppArguments source)
         {
-            // A null target, such as JSON text "null", leaves src untouched.
-            if (target == null)
+            // A null source, such as JSON text "null", leaves target untouched.
+            if (source == null)
             {
                 return;
             }
 
-            // An empty string is not null, so it still overwrites src.
-            if (target.InputPath != null)
+            // An empty string is not null, so it still overwrites target.
+            if (source.InputPath != null)
             {
-                src.InputPath = target.InputPath;
+                target.InputPath = source.InputPath;
             }
 
-            if (target.CertificateType != null)
+            if (source.CertificateType != null)
             {
-                src.CertificateType = target.CertificateType;
+                target.CertificateType = source.CertificateType;
             }
 
-            if (target.Language != null)
+            if (source.Language != null)
             {
-                src.Language = target.Language;
+                target.Language = source.Language;
             }
 
-            if (target.PackageId != null)
+            if (source.PackageId != null)
             {
-                src.PackageId = target.PackageId;
+                target.PackageId = source.PackageId;
             }
 
-            if (target.TechnicianSettingsPath != null)
+            if (source.TechnicianSettingsPath != null)
             {
-                src.TechnicianSettingsPath = target.TechnicianSettingsPath;
+                target.TechnicianSettingsPath = source.TechnicianSettingsPath;
             }
 
-            if (target.TechnicianId != null)
+            if (source.TechnicianId != null)
             {
-                src.TechnicianId = target.TechnicianId;
+                target.TechnicianId = source.TechnicianId;
             }
 
-            if (target.Dsm2ConnectionString != null)
+            if (source.Dsm2ConnectionString != null)
             {
-                src.Dsm2ConnectionString = target.Dsm2ConnectionString;
+                target.Dsm2ConnectionString = source.Dsm2ConnectionString;
             }
 
-            if (target.OutputPath != null)
+            if (source.OutputPath != null)
             {
-                src.OutputPath = target.OutputPath;
+                target.OutputPath = source.OutputPath;
             }
 
-            if (target.DefinitionsFolder != null)
+            if (source.DefinitionsFolder != null)
             {
-                src.DefinitionsFolder = target.DefinitionsFolder;
+                target.DefinitionsFolder = source.DefinitionsFolder;
             }
 
-            if (target.TechSettingsSource != null)
+            if (source.TechSettingsSource != null)
             {
-                src.TechSettingsSource = target.TechSettingsSource;
+                target.TechSettingsSource = source.TechSettingsSource;
             }
 
-            if (target.CertificateAdditionalDataFolderPath != null)
+            if (source.CertificateAdditionalDataFolderPath != null)
             {
-                src.CertificateAdditionalDataFolderPath = target.CertificateAdditionalDataFolderPath;
+                target.CertificateAdditionalDataFolderPath = source.CertificateAdditionalDataFolderPath;
             }
 
-            if (target.AdditionalData != null)
+            if (source.AdditionalData != null)
             {
-                src.AdditionalData = target.AdditionalData;
+                target.AdditionalData = source.AdditionalData;
             }
 
-            if (target.LogLevel != null)
+            if (source.LogLevel != null)
             {
-                src.LogLevel = target.LogLevel;
+                target.LogLevel = source.LogLevel;
             }
 
             // Flags are only ever switched on. Once a source sets one true, a later source can't
             // turn it off.
-            if (target.NoLogo)
+            if (source.NoLogo)
             {
-                src.NoLogo = target.NoLogo;
+                target.NoLogo = source.NoLogo;
             }
 
-            if (target.DryRun)
+            if (source.DryRun)
             {
-                src.DryRun = target.DryRun;
+                target.DryRun = source.DryRun;
             }
 
-            if (target.Preview)
+            if (source.Preview)
             {
-                src.Preview = target.Preview;
+                target.Preview = source.Preview;
             }
         }
     }
