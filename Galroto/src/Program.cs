@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using CommandLine;
 using Galroto.Arguments;
+using Galroto.Arguments.AdditionalData;
 using Galroto.HealthCheck;
 using Galroto.Logging;
 using Galroto.Services;
@@ -113,7 +114,7 @@ namespace Galroto
             return exitCode;
         }
 
-        private static int HealthCheck(Galroto.Bootstrap bootstrap)
+        private static int HealthCheck(Bootstrap bootstrap)
         {
             // All health checks run at the same time. Only the first failed result, in resolve
             // order, is printed.
@@ -129,7 +130,7 @@ namespace Galroto
                 }
             }
 
-            return 0;
+            return (int)ExitCode.Success;
         }
 
         private static void SetLogging(AppArguments args, IDictionary<string, object> additionalData)
@@ -153,10 +154,10 @@ namespace Galroto
             }
 
 
-            // If the key is absent, the id stays an empty string. A new GUID is used only when the
-            // key exists with a null value.
+            // TryGetValue sets the id to null when the key is absent, so a new GUID is used then,
+            // as for a null value; the id stays empty only when there is no additional data.
             object correlationId = string.Empty;
-            additionalData?.TryGetValue("X-Correlation-Id", out correlationId);
+            additionalData?.TryGetValue(AdditionalDataKeys.CorrelationId, out correlationId);
             if(correlationId == null)
             {
                 correlationId = Guid.NewGuid().ToString();
@@ -164,8 +165,8 @@ namespace Galroto
 
             Log.Logger = new LoggerConfiguration()
                 .Enrich.FromLogContext()
-                .Enrich.With(new PropertyEnricher("CorrelationId", correlationId))
-                .WriteTo.Console(outputTemplate: "[{Level:u3}] [{CorrelationId}] {Message:lj}{NewLine}{Exception}", standardErrorFromLevel: Serilog.Events.LogEventLevel.Error)
+                .Enrich.With(new PropertyEnricher(LoggingConstants.CorrelationId, correlationId))
+                .WriteTo.Console(outputTemplate: "[{Level:u3}] [{CorrelationId}] {Message:lj}{NewLine}{Exception}", standardErrorFromLevel: LogEventLevel.Error)
                 .MinimumLevel.Is(level)
                 .CreateLogger();
         }
