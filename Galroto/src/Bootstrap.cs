@@ -78,7 +78,7 @@ namespace Galroto
             // base identity built from the same technician id.
             container.Register(
                 Castle.MicroKernel.Registration.Component.For<IContractPrintoutUserIdentity>()
-                    .Instance(args.Preview ? (IContractPrintoutUserIdentity)new PRIRONOR.CertificatePrintouts.SqlDatabase.PreviewTechnicianIdentity(args.TechnicianId) : new  BaseContractUserIdentity(args.TechnicianId)),
+                    .Instance(args.Preview ? new PRIRONOR.CertificatePrintouts.SqlDatabase.PreviewTechnicianIdentity(args.TechnicianId) : new BaseContractUserIdentity(args.TechnicianId)),
                 Castle.MicroKernel.Registration.Component.For<PRIRONOR.CertificatePrintouts.IAdditionalDependencyProvider>()
                     .ImplementedBy<DbAdditionalDependencyProvider>().DependsOn(
                         Castle.MicroKernel.Registration.Dependency.OnValue<string>(args.Dsm2ConnectionString)),
@@ -99,7 +99,7 @@ namespace Galroto
                     PRIRONOR.CertificatePrintouts.XmlSettings.EncryptionMode.AutoDetect, TimeSpan.FromHours(1));
             container.Register(
                 Castle.MicroKernel.Registration.Component.For<IContractPrintoutUserIdentity>()
-                    .Instance(args.Preview ? (IContractPrintoutUserIdentity)new PRIRONOR.CertificatePrintouts.XmlSettings.PreviewTechnicianIdentity(args.TechnicianId) : new  BaseContractUserIdentity(args.TechnicianId)),
+                    .Instance(args.Preview ? new PRIRONOR.CertificatePrintouts.XmlSettings.PreviewTechnicianIdentity(args.TechnicianId) : new BaseContractUserIdentity(args.TechnicianId)),
                 Castle.MicroKernel.Registration.Component.For<PRIRONOR.CertificatePrintouts.IAdditionalDependencyProvider>()
                     .ImplementedBy<XmlAdditionalDependencyProvider>(),
                 Castle.MicroKernel.Registration.Component.For<HealthCheck.IHealthCheck>()
@@ -120,7 +120,7 @@ namespace Galroto
                     PRIRONOR.CertificatePrintouts.XmlSettings.EncryptionMode.AutoDetect, TimeSpan.FromHours(1));
             container.Register(
                 Castle.MicroKernel.Registration.Component.For<IContractPrintoutUserIdentity>()
-                    .Instance(args.Preview ? (IContractPrintoutUserIdentity)new PRIRONOR.CertificatePrintouts.XmlSettings.PreviewTechnicianIdentity(args.TechnicianId) : new  BaseContractUserIdentity(args.TechnicianId)),
+                    .Instance(args.Preview ? new PRIRONOR.CertificatePrintouts.XmlSettings.PreviewTechnicianIdentity(args.TechnicianId) : new BaseContractUserIdentity(args.TechnicianId)),
                 Castle.MicroKernel.Registration.Component.For<PRIRONOR.CertificatePrintouts.IAdditionalDependencyProvider>()
                     .ImplementedBy<DbAdditionalDependencyProvider>().DependsOn(
                         Castle.MicroKernel.Registration.Dependency.OnValue<string>(args.Dsm2ConnectionString)),

@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using System.Linq;
 using System.Threading.Tasks;
 using Dapper;
 using MT.Certificates.Contracts.Common;
@@ -59,7 +58,7 @@ namespace Galroto.AdditionalDependencies.Db.HeathCheck
                 {
                     // Dapper opens the closed connection itself and closes it afterwards; the rows
                     // are discarded, success alone proves the query and mapping ran.
-                    var results = (await connection.QueryAsync<CalibrationAndMeasurementCapabilityContract>(CustomerLocationQuery)).ToList();
+                    await connection.QueryAsync<CalibrationAndMeasurementCapabilityContract>(CustomerLocationQuery);
                     return HealthCheckResult.Healthy();
                 }
             }

@@ -33,7 +33,7 @@ namespace Galroto.Arguments
             }
 
             // The id is checked only when one is given, and the parsed value is thrown away.
-            if (!string.IsNullOrEmpty(arguments.PackageId) && !PrintoutPackageId.TryParse(arguments.PackageId, out PrintoutPackageId x))
+            if (!string.IsNullOrEmpty(arguments.PackageId) && !PrintoutPackageId.TryParse(arguments.PackageId, out _))
             {
                 throw new ArgumentsReadException("packageId is incorrect");
             }
