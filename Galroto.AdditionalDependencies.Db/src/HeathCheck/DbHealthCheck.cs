@@ -13,7 +13,7 @@ namespace Galroto.AdditionalDependencies.Db.HeathCheck
         /// TOP 1 keeps the probe cheap while still touching both tables and the join; NOLOCK avoids
         /// waiting on writers, so a busy table does not read as unhealthy.
         /// </summary>
-        private const string CustomerLocationQuery = @"SELECT TOP 1
+        private const string ProbeQuery = @"SELECT TOP 1
                                 cmc.CmcId as 'ServerCmcId',
                                 sp.ServiceProviderNumber,
                                 cmc.TestLoadMoreThanValue,
@@ -58,7 +58,7 @@ namespace Galroto.AdditionalDependencies.Db.HeathCheck
                 {
                     // Dapper opens the closed connection itself and closes it afterwards; the rows
                     // are discarded, success alone proves the query and mapping ran.
-                    await connection.QueryAsync<CalibrationAndMeasurementCapabilityContract>(CustomerLocationQuery);
+                    await connection.QueryAsync<CalibrationAndMeasurementCapabilityContract>(ProbeQuery);
                     return HealthCheckResult.Healthy();
                 }
             }
