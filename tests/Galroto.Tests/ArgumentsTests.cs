@@ -67,14 +67,16 @@ namespace Galroto.Tests
             {
                 definitions = Repo("examples/definitions"),
                 lang = "German",
+                cult = "fra",
                 noLogo = true,
             }));
             try
             {
-                var result = Run(FileJob(output, "--definitions", null, "--noLogo", null, "-l", "English"));
+                var result = Run(FileJob(output, "--definitions", null, "--noLogo", null, "-l", "English", "-c", "deu"));
 
                 Assert.Equal(0, result.Code);
                 Assert.Contains("Language: English", Pdf(output));
+                Assert.Contains("Culture: deu", Pdf(output));
                 Assert.DoesNotContain(@"\____|", result.Out);
             }
             finally

@@ -29,6 +29,11 @@ namespace Galroto.Arguments
                 target.Language = source.Language;
             }
 
+            if (source.Culture != null)
+            {
+                target.Culture = source.Culture;
+            }
+
             if (source.PackageId != null)
             {
                 target.PackageId = source.PackageId;
